@@ -36,7 +36,6 @@ namespace swiss.norrivio.swissqrcodereader.ViewModels
         private bool _zeigeVerbindungVerlorenMeldung;
         private bool _zeigeVerbundenMeldung;
         private System.Windows.Media.Imaging.BitmapImage _verbindungsQR;
-        private bool _close;
         private Service _service;
         private RegistrierungsFileService _registrierungsFileService;
         private HubConnection connection;
@@ -283,7 +282,7 @@ namespace swiss.norrivio.swissqrcodereader.ViewModels
                 else
                 {
                     TextDecodiert = Service.MitWindowsNewlines(message?.ToString());
-                    Clipboard.SetText(TextDecodiert);
+                    Kopieren(TextDecodiert);
                     AnzeigeText = "QR-Code wurde erfolgreich in die Zwischenablage kopiert.";
                     HintergrundFarbe = "#25d155";
                     IstFehler = false;
@@ -458,17 +457,6 @@ namespace swiss.norrivio.swissqrcodereader.ViewModels
             }
         }
 
-        public bool Close
-        {
-            get => _close;
-            set
-            {
-                _close = value;
-                if (_close)
-                    OnPropertyChanged(nameof(Close));
-            }
-        }
-
         private void InfoAnzeigen()
         {
             var infoView = new InfoView(RegDetails, OnErfolgreichRegistriertWaehrendTrial, OeffneUpdatePopup, _versionResponse);
@@ -504,22 +492,7 @@ namespace swiss.norrivio.swissqrcodereader.ViewModels
             if (screenshot != null)
             {
                 var ergebnis = _service.SwissQRDecodieren(screenshot);
-                if (string.IsNullOrEmpty(ergebnis))
-                {
-                    AnzeigeText = "QR-Code wurde leider nicht erkannt. Versuchen Sie es bitte nochmals.";
-                    HintergrundFarbe = "#d43f3f";
-                    IstFehler = true;
-                    IstErfolgreich = false;
-                }
-                else
-                {
-                    TextDecodiert = ergebnis;
-                    Clipboard.SetText(ergebnis);
-                    AnzeigeText = "QR-Code wurde erfolgreich in die Zwischenablage kopiert.";
-                    HintergrundFarbe = "#25d155";
-                    IstFehler = false;
-                    IstErfolgreich = true;
-                }
+                ZeigeErgebnis(ergebnis);
             }
 
             IstSmartphoneAmVerbinden = false;
@@ -527,6 +500,29 @@ namespace swiss.norrivio.swissqrcodereader.ViewModels
             WindowManager.TopMost<HauptfensterView>(true);
             NeuCommand.RaiseCanExecuteChanged();
             AbbrechenCommand.RaiseCanExecuteChanged();
+        }
+
+        /// <summary>
+        /// Copies a decoded Swiss QR code to the clipboard and shows the outcome; used by both scan jobs.
+        /// </summary>
+        public void ZeigeErgebnis(string ergebnis)
+        {
+            if (string.IsNullOrEmpty(ergebnis))
+            {
+                AnzeigeText = "QR-Code wurde leider nicht erkannt. Versuchen Sie es bitte nochmals.";
+                HintergrundFarbe = "#d43f3f";
+                IstFehler = true;
+                IstErfolgreich = false;
+            }
+            else
+            {
+                TextDecodiert = ergebnis;
+                Clipboard.SetText(ergebnis);
+                AnzeigeText = "QR-Code wurde erfolgreich in die Zwischenablage kopiert.";
+                HintergrundFarbe = "#25d155";
+                IstFehler = false;
+                IstErfolgreich = true;
+            }
         }
 
         private void Abbrechen()

@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace swiss.norrivio.swissqrcodereader
+{
+    public partial class App : Application
+    {
+    }
+}
