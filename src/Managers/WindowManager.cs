@@ -22,11 +22,12 @@ namespace swiss.norrivio.swissqrcodereader.Managers
 
         public static void Hide<T>() where T : Window
         {
-            // When no window of type T is open, a new instance is created only to be hidden, which
-            // runs its constructor.
-            var window = Application.Current.Windows.OfType<T>().FirstOrDefault() ??
-                (Window)System.Activator.CreateInstance(typeof(T)); 
-            window.Hide();
+            // When no window of type T is open, there is nothing to hide.
+            var window = Application.Current.Windows.OfType<T>().FirstOrDefault();
+            if (window != null)
+            {
+                window.Hide();
+            }
         }
 
         public static void Close<T>() where T : Window
@@ -39,9 +40,11 @@ namespace swiss.norrivio.swissqrcodereader.Managers
 
         public static void TopMost<T>(bool value) where T : Window
         {
-            var window = Application.Current.Windows.OfType<T>().FirstOrDefault() ??
-                (Window)System.Activator.CreateInstance(typeof(T)); 
-            window.Topmost = value;
+            var window = Application.Current.Windows.OfType<T>().FirstOrDefault();
+            if (window != null)
+            {
+                window.Topmost = value;
+            }
         }
 
         public static bool IstFensterGeoffnet<T>() where T : Window

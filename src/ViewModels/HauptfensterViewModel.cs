@@ -261,9 +261,11 @@ namespace swiss.norrivio.swissqrcodereader.ViewModels
         private async Task SmartphoneVerbinden()
         {
             Mouse.OverrideCursor = Cursors.Wait;
+            var vorherigeVerbindung = connection;
             connection = new HubConnectionBuilder()
                 .WithUrl("https://service.scanner-hub.example/qrmessage")
                 .Build();
+            var verbindung = connection;
 
             connection.On("ConnectionClosed", () =>
             {
@@ -305,13 +307,36 @@ namespace swiss.norrivio.swissqrcodereader.ViewModels
             connection.Closed += async (error) =>
             {
                 await Task.Delay(new Random().Next(0, 5) * 1000);
-                await connection.StartAsync();
+                if (verbindung == connection)
+                {
+                    await verbindung.StartAsync();
+                }
             };
 
-            await connection.StartAsync();
-            VerbindungsQR = _service.BitmapToBitmapImage(_service.ErstelleVerbindungsQRCode("https://app.scanner-hub.example?connectionID=" + connection.ConnectionId));
-            IstSmartphoneAmVerbinden = true;
-            Mouse.OverrideCursor = null;
+            try
+            {
+                if (vorherigeVerbindung != null)
+                {
+                    await vorherigeVerbindung.DisposeAsync();
+                }
+
+                await verbindung.StartAsync();
+                VerbindungsQR = _service.BitmapToBitmapImage(_service.ErstelleVerbindungsQRCode("https://app.scanner-hub.example?connectionID=" + verbindung.ConnectionId));
+                IstSmartphoneAmVerbinden = true;
+            }
+            catch (Exception e)
+            {
+                _logger.Error("Smartphone konnte nicht verbunden werden", e);
+                AnzeigeText = "Das Smartphone konnte nicht verbunden werden. Versuchen Sie es bitte nochmals.";
+                HintergrundFarbe = "#d43f3f";
+                IstFehler = true;
+                IstErfolgreich = false;
+                IstSmartphoneAmVerbinden = false;
+            }
+            finally
+            {
+                Mouse.OverrideCursor = null;
+            }
         }
 
         private async Task ConnectionClosed()

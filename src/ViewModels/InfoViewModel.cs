@@ -105,7 +105,7 @@ namespace swiss.norrivio.swissqrcodereader.ViewModels
         public void OeffneHyperlink(string uri)
         {
             var processStartInfo = new ProcessStartInfo() {FileName = uri, UseShellExecute = true};
-            Process.Start(processStartInfo);
+            using var prozess = Process.Start(processStartInfo);
         }
 
         public async void OnLoaded()
