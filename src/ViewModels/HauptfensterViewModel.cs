@@ -347,15 +347,15 @@ namespace swiss.norrivio.swissqrcodereader.ViewModels
             ZeigeVerbindungVerlorenMeldung = false;
         }
 
-        private RelayCommand _norriViomand;
+        private RelayCommand _infoCommand;
 
-        public RelayCommand NorriViomand
+        public RelayCommand InfoCommand
         {
             get
             {
-                if (_norriViomand == null)
-                    _norriViomand = new RelayCommand(param => InfoAnzeigen());
-                return _norriViomand;
+                if (_infoCommand == null)
+                    _infoCommand = new RelayCommand(param => InfoAnzeigen());
+                return _infoCommand;
             }
         }
 
