@@ -246,11 +246,11 @@ namespace swiss.norrivio.swissqrcodereader.ViewModels
             regView.ShowDialog();
         }
 
-        private void Kopieren(string test)
+        private void Kopieren(string text)
         {
             var thread = new Thread(() =>
             {
-                Clipboard.SetText(test);
+                Clipboard.SetText(text);
                 System.Windows.Forms.SendKeys.SendWait("^{v}");
             });
             thread.SetApartmentState(ApartmentState.STA);
