@@ -283,7 +283,7 @@ namespace swiss.norrivio.swissqrcodereader.ViewModels
                 }
                 else
                 {
-                    TextDecodiert = Service.MitWindowsNewlines(message?.ToString());
+                    TextDecodiert = Service.MitWindowsNewlines(message);
                     Kopieren(TextDecodiert);
                     AnzeigeText = "QR-Code wurde erfolgreich in die Zwischenablage kopiert.";
                     HintergrundFarbe = "#25d155";
